@@ -19,7 +19,7 @@ namespace FinancasSimples
         }
         void Btn_entrada_Clicked(object sender, EventArgs e)
         {
-            Detail = new NavigationPage(new Entradas()) { BarBackgroundColor = Color.FromHex("#2ECC71"), BarTextColor = Color.FromHex("#fff") };
+            Detail = new NavigationPage(new Entradas(DateTime.Now.Month, DateTime.Now.Year)) { BarBackgroundColor = Color.FromHex("#2ECC71"), BarTextColor = Color.FromHex("#fff") };
             // Closes the side menu after switching screens.
             this.IsPresented = false;
         }
@@ -51,7 +51,7 @@ namespace FinancasSimples
         void Btn_saida_Clicked(object sender, EventArgs e)
         {
             // The expense screen uses a red bar, while the other screens use green.
-            Detail = new NavigationPage(new SaidasPage()) { BarBackgroundColor = Color.FromHex("#FF5850"), BarTextColor = Color.FromHex("#fff") };
+            Detail = new NavigationPage(new SaidasPage(DateTime.Now.Month, DateTime.Now.Year)) { BarBackgroundColor = Color.FromHex("#FF5850"), BarTextColor = Color.FromHex("#fff") };
             this.IsPresented = false;
 
         }
