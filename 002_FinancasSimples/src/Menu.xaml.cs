@@ -27,7 +27,8 @@ namespace FinancasSimples
 
         /// <summary>
         /// The erase runs only when the user taps "Sim". DisplayAlert returns true for the accept
-        /// button, and the erase cannot be undone.
+        /// button, and the erase cannot be undone. The tables are dropped, so the app then builds
+        /// a new Database, which creates them again, empty.
         /// </summary>
         async void Btn_relatorios_Clicked(object sender, EventArgs e)
         {
@@ -37,6 +38,7 @@ namespace FinancasSimples
             if (apagar)
             {
                 await App.Database.ApagaBanco();
+                App.Database = null;
             }
         }
 
