@@ -111,13 +111,6 @@ namespace FormsHost
 
             public override void Post(SendOrPostCallback callback, object state) => queue.Add(() => callback(state));
 
-            public override void Send(SendOrPostCallback callback, object state)
-            {
-                if (!IsCurrent)
-                    throw new InvalidOperationException("Send from outside the main thread.");
-                callback(state);
-            }
-
             public override void OperationStarted() => Interlocked.Increment(ref pending);
 
             public override void OperationCompleted() => Interlocked.Decrement(ref pending);
@@ -140,8 +133,6 @@ namespace FormsHost
                     SetSynchronizationContext(previous);
                 }
             }
-
-            public void BeginInvoke(Action action) => Post(_ => action(), null);
         }
 
         class PlatformServices : IPlatformServices
@@ -152,7 +143,7 @@ namespace FormsHost
 
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-            public void BeginInvokeOnMainThread(Action action) => mainThread.BeginInvoke(action);
+            public void BeginInvokeOnMainThread(Action action) => mainThread.Post(_ => action(), null);
 
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
@@ -167,7 +158,7 @@ namespace FormsHost
                 }
             }
 
-            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => throw new NotImplementedException();
 
             public Ticker CreateTicker() => throw new NotImplementedException();
             public string GetHash(string input) => throw new NotImplementedException();
