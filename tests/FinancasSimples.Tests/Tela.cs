@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using FinancasSimples;
 using FormsHost;
 using Xamarin.Forms;
@@ -30,5 +32,25 @@ namespace FinancasSimples.Tests
         public static string Texto(string label) => Achar<Label>(label).Text;
 
         public static void Tocar(string botao) => Host.Run(() => Achar<Button>(botao).SendClicked());
+
+        /// <summary>Types the text one character at a time into an emptied field.</summary>
+        public static void Digitar(string campo, string texto) => Host.Run(() =>
+        {
+            var input = Achar<InputView>(campo);
+            input.Text = string.Empty;
+            foreach (char c in texto)
+                input.Text += c;
+        });
+
+        public static void Abrir(Func<Page> pagina) => Host.Run(() => Host.VisiblePage.Navigation.PushAsync(pagina()));
+
+        public static void Voltar() => Host.Run(() => Host.VisiblePage.Navigation.PopAsync());
+
+        /// <summary>The names of the rows the list shows.</summary>
+        public static List<string> Linhas(string lista = "ListEntradas") =>
+            Achar<ListView>(lista).ItemsSource.Cast<object>().Select(x => (string)x.GetType().GetProperty("Nome").GetValue(x)).ToList();
+
+        public static void TocarLinha(string nome) =>
+            Host.Run(() => Achar<ListView>("ListEntradas").NotifyRowTapped(Linhas().IndexOf(nome), null));
     }
 }

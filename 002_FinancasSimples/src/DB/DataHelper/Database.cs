@@ -76,10 +76,9 @@ namespace FinancasSimples.DB.DataHelper
 
         /// <summary>
         /// Keeps Unica, QtdeMeses and Data from the stored row. A missing id leaves item null and
-        /// throws here. The returned inner Task is the pending update; awaiting only the outer one
-        /// finishes just the read.
+        /// throws here.
         /// </summary>
-        public async Task<Task> UpdateEntradaValor(int id, string nome, decimal valor, string natureza)
+        public async Task UpdateEntradaValor(int id, string nome, decimal valor, string natureza)
         {
             Entrada item = await _database.Table<Entrada>().Where(x => x.Id == id).FirstOrDefaultAsync();
             var history = new Entrada()
@@ -92,7 +91,7 @@ namespace FinancasSimples.DB.DataHelper
                 Natureza = natureza,
                 Data = item.Data
             };
-            return _database.UpdateAsync(history);
+            await _database.UpdateAsync(history);
         }
 
         /// <summary>
@@ -116,13 +115,12 @@ namespace FinancasSimples.DB.DataHelper
         }
 
         /// <summary>
-        /// The inner Task carries the delete. With a missing id, item is null and is still passed
-        /// to DeleteAsync.
+        /// With a missing id, item is null and is still passed to DeleteAsync.
         /// </summary>
-        public async Task<Task> DeleteEntradaById(int id)
+        public async Task DeleteEntradaById(int id)
         {
             Entrada item = await _database.Table<Entrada>().Where(x => x.Id == id).FirstOrDefaultAsync();
-            return _database.DeleteAsync(item);
+            await _database.DeleteAsync(item);
         }
 
         /// <summary>
@@ -202,7 +200,7 @@ namespace FinancasSimples.DB.DataHelper
         /// <summary>
         /// Keeps Parcelado, QtdeMeses, Data and ContaFixa from the stored row. A missing id throws.
         /// </summary>
-        public async Task<Task> UpdateSaidasValor(int id, string nome, decimal valor, string natureza)
+        public async Task UpdateSaidasValor(int id, string nome, decimal valor, string natureza)
         {
             Saidas item = await _database.Table<Saidas>().Where(x => x.Id == id).FirstOrDefaultAsync();
             var history = new Saidas()
@@ -216,7 +214,7 @@ namespace FinancasSimples.DB.DataHelper
                 Data = item.Data,
                 ContaFixa = item.ContaFixa
             };
-            return _database.UpdateAsync(history);
+            await _database.UpdateAsync(history);
         }
 
         /// <summary>
@@ -240,12 +238,12 @@ namespace FinancasSimples.DB.DataHelper
         }
 
         /// <summary>
-        /// The delete is the inner Task; a missing id passes null to DeleteAsync.
+        /// A missing id passes null to DeleteAsync.
         /// </summary>
-        public async Task<Task> DeleteSaidaById(int id)
+        public async Task DeleteSaidaById(int id)
         {
             Saidas item = await _database.Table<Saidas>().Where(x => x.Id == id).FirstOrDefaultAsync();
-            return _database.DeleteAsync(item);
+            await _database.DeleteAsync(item);
         }
 
         public async Task<List<Saidas>> ConsultaSaidas()
