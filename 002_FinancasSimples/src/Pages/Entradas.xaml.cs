@@ -203,9 +203,9 @@ namespace FinancasSimples.Pages
             Entrada item = e.Item as Entrada;
             var entrada = await App.Database.ConsultaEntradasById(item.Id);
             entry_nome.Text = entrada.Nome;
-            // Formatted with "C" in the current culture, so that the parse in Salvar can read it
-            // back after the "R$ " prefix is stripped.
-            string valor = entrada.Valor.ToString("C", System.Globalization.CultureInfo.CurrentCulture);
+            // Formatted as the currency mask writes it, "R$ " and two decimals in the current
+            // culture, so that the parse in Salvar can read it back after the prefix is stripped.
+            string valor = "R$ " + entrada.Valor.ToString("N2", System.Globalization.CultureInfo.CurrentCulture);
 
             // The currency mask is removed before the formatted value is written, which keeps the
             // mask from re-processing text that is already formatted.

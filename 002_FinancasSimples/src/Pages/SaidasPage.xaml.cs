@@ -262,7 +262,8 @@ namespace FinancasSimples.Pages
             Saidas tappedItem = e.Item as Saidas;
             Saidas saida = await App.Database.ConsultaSaidasById(tappedItem.Id);
             entry_nome.Text = saida.Nome;
-            string valorFinal = saida.Valor.ToString("C", CultureInfo.CurrentCulture);
+            // Written as the currency mask writes it, so that Salvar parses it in any culture.
+            string valorFinal = "R$ " + saida.Valor.ToString("N2", CultureInfo.CurrentCulture);
             // The currency mask is removed before the formatted value is put in the entry, and it
             // is not added back afterwards. Every later edit in this page instance reaches Salvar
             // without the mask behaviour attached.
