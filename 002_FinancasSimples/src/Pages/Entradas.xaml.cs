@@ -158,7 +158,8 @@ namespace FinancasSimples.Pages
 
                 else
                 {
-                    await App.Database.UpdateEntrada(id, nome, valor, unica, 0, natureza, mesano);
+                    // The entry keeps its own month, which a search can show in another month.
+                    await App.Database.UpdateEntrada(id, nome, valor, unica, 0, natureza, (await App.Database.ConsultaEntradasById(id)).Data);
                 }
             }
             await DisplayAlert("Entradas", "Entrada salva com sucesso", "ok");

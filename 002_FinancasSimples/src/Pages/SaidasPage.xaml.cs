@@ -214,7 +214,8 @@ namespace FinancasSimples.Pages
                     }
                     else
                     {
-                        await App.Database.UpdateSaida(id, nome, valor, pacelado, parcelas, natureza, data, contaFixa);
+                        // The row keeps its own month, which a search can show in another month.
+                        await App.Database.UpdateSaida(id, nome, valor, pacelado, parcelas, natureza, (await App.Database.ConsultaSaidasById(id)).Data, contaFixa);
                     }
                 }
                 await DisplayAlert("Saídas", "Saída salva com sucesso", "ok");
