@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using FinancasSimples.Pages;
 using FormsHost;
@@ -93,6 +94,29 @@ namespace FinancasSimples.Tests
             Tela.Tocar("Btn_Excluir");
             Assert.Equal(new[] { "Água" }, Tela.Linhas());
             Assert.Equal(new[] { "Água 100 Outros 11/2024" }, Salvos(tela));
+        }
+
+        [Theory]
+        [InlineData("Entradas", "Btn_entrada")]
+        [InlineData("Saídas", "Btn_saidas")]
+        public void EditAfterSearchKeepsTheRowsMonthAndValueAndTheMaskStays(string tela, string novo)
+        {
+            Tela.Iniciar();
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Lancar(tela, "Salário", "1/2020");
+            Tela.Abrir(() => Pagina(tela, 11, 2024));
+
+            Host.Run(() => Tela.Achar<SearchBar>("SBEntradas").Text = "sal");
+            Tela.TocarLinha("Salário");
+            Tela.Digitar("entry_nome", "Salário Antigo");
+            Tela.Tocar("Btn_salvar");
+
+            Tela.Tocar(novo);
+            Tela.Digitar("entry_nome", "Venda");
+            Tela.Digitar("entry_valor", "5000");
+            Tela.Tocar("Btn_salvar");
+
+            Assert.Equal(new[] { "Salário Antigo 100 Outros 1/2020", "Venda 50 Outros 11/2024" }, Salvos(tela).OrderBy(x => x));
         }
 
         [Theory]

@@ -209,9 +209,10 @@ namespace FinancasSimples.Pages
             string valor = "R$ " + entrada.Valor.ToString("N2", System.Globalization.CultureInfo.CurrentCulture);
 
             // The currency mask is removed before the formatted value is written, which keeps the
-            // mask from re-processing text that is already formatted.
+            // mask from re-processing text that is already formatted, and attached again after.
             entry_valor.Behaviors.Clear();
             entry_valor.Text = valor;
+            entry_valor.Behaviors.Add(new MascaraMoeda());
             Fixo.IsToggled =  entrada.Unica;
             // The fixed flag is locked while editing, because the update path never changes how
             // many rows an entry spans.

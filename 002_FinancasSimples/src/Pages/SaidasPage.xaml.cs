@@ -266,10 +266,10 @@ namespace FinancasSimples.Pages
             // Written as the currency mask writes it, so that Salvar parses it in any culture.
             string valorFinal = "R$ " + saida.Valor.ToString("N2", CultureInfo.CurrentCulture);
             // The currency mask is removed before the formatted value is put in the entry, and it
-            // is not added back afterwards. Every later edit in this page instance reaches Salvar
-            // without the mask behaviour attached.
+            // is added back afterwards, so that every later edit is masked again.
             entry_valor.Behaviors.Clear();
             entry_valor.Text = valorFinal;
+            entry_valor.Behaviors.Add(new MascaraMoeda());
             Fixo.IsToggled = saida.Parcelado;
             // Instalment, recurring and count controls are locked while editing, so an existing
             // row cannot change type. Limpar unlocks them again.
