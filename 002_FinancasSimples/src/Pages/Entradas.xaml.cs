@@ -194,9 +194,9 @@ namespace FinancasSimples.Pages
             // is not recalculated for the filtered results.
             var source = await App.Database.ConsultaEntradas();
             // Both the keyword and the names are lowercased, so matching ignores case. An empty
-            // search text matches every entry.
+            // search text shows the month on screen again.
             string keyword = (SBEntradas.Text ?? string.Empty).ToLower();
-            ListEntradas.ItemsSource = source.Where(obj => obj.Nome.ToLower().Contains(keyword));
+            ListEntradas.ItemsSource = keyword == "" ? entradas : source.Where(obj => obj.Nome.ToLower().Contains(keyword));
         }
 
         private async void ListEntradas_ItemTapped(object sender, ItemTappedEventArgs e)

@@ -254,8 +254,9 @@ namespace FinancasSimples.Pages
             // is not recalculated for the filtered results.
             List<Saidas> saidas = await App.Database.ConsultaSaidas();
             string keyword = SBEntradas.Text?.ToLower() ?? string.Empty;
-            // This calls ToLower on Nome, so any row with a null Nome throws inside the filter.
-            ListEntradas.ItemsSource = saidas.Where(obj => obj.Nome.ToLower().Contains(keyword));
+            // This calls ToLower on Nome, so any row with a null Nome throws inside the filter. An
+            // empty search text shows the month on screen again.
+            ListEntradas.ItemsSource = keyword == "" ? this.saidas : saidas.Where(obj => obj.Nome.ToLower().Contains(keyword));
         }
 
         private async void ListEntradas_ItemTapped(object sender, ItemTappedEventArgs e)
